@@ -62,6 +62,7 @@ namespace mid
 
            StreamReader reader = new StreamReader(filePath);
            String data_en = reader.ReadToEnd();
+           reader.Close();
 
            char[] charDelemeter = delemeter.ToCharArray();
 

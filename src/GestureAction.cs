@@ -61,7 +61,7 @@ namespace mid
            }
 
            StreamReader reader = new StreamReader(filePath);
-           String data_en = reader.ReadToEnd();
+           String content = reader.ReadToEnd();
            reader.Close();
 
            char[] charDelemeter = delemeter.ToCharArray();
@@ -69,10 +69,10 @@ namespace mid
            // The last delimiter character ';' separates records, one per gesture symbol; a
            // trailing ';' leaves an empty final element, which is not counted, so "a;b;" gives
            // processCnt 2 and "a;b" also gives 2.
-           String[] sArr1 = data_en.Split(charDelemeter[charDelemeter.Length - 1]);
+           String[] records = content.Split(charDelemeter[charDelemeter.Length - 1]);
            // This overwrites the initial field value, so the arrays below are sized from the file,
            // not from 30.
-           processCnt = String.IsNullOrEmpty(sArr1[sArr1.Length-1]) ? sArr1.Length - 1 : sArr1.Length;
+           processCnt = String.IsNullOrEmpty(records[records.Length-1]) ? records.Length - 1 : records.Length;
 
            processList = new String[processCnt];
            codeStruct = new CodeStruct[processCnt];
@@ -80,26 +80,26 @@ namespace mid
            for (int i = 0; i < processCnt; i++)
            {
                // '@' splits a record into a header and an action list; a record without '@' throws
-               // IndexOutOfRange on sArr2[1].
-               String[] sArr2 = sArr1[i].Split(charDelemeter[0]);
+               // IndexOutOfRange on recordParts[1].
+               String[] recordParts = records[i].Split(charDelemeter[0]);
 
                // The header is "symbol¢className¢path", split on '¢'; Convert.ToChar throws unless
                // the symbol field is exactly one character.
-               String[] tmp = sArr2[0].Split(charDelemeter[1]);
+               String[] header = recordParts[0].Split(charDelemeter[1]);
 
-               codeStruct[i].character = Convert.ToChar(tmp[0]);
-               codeStruct[i].className = tmp[1];
-               codeStruct[i].path = tmp[2];
+               codeStruct[i].character = Convert.ToChar(header[0]);
+               codeStruct[i].className = header[1];
+               codeStruct[i].path = header[2];
 
-               String[] tmpArr = sArr2[1].Split(charDelemeter[1]);
-               codeStruct[i].execute = new ExecuteStruct[tmpArr.Length];
-               for (int g=0; g<tmpArr.Length; g++)
+               String[] actions = recordParts[1].Split(charDelemeter[1]);
+               codeStruct[i].execute = new ExecuteStruct[actions.Length];
+               for (int g=0; g<actions.Length; g++)
                {                 
                    // Each action is "symbol￥operationNumber", e.g. "↙￥2" gives run '↙' and
                    // operation 2; a non-numeric number throws FormatException.
-                   String[] tmpArr2 = tmpArr[g].Split(charDelemeter[2]);
-                   codeStruct[i].execute[g].run = Convert.ToChar(tmpArr2[0]);
-                   codeStruct[i].execute[g].operation = Convert.ToInt32(tmpArr2[1]);
+                   String[] actionParts = actions[g].Split(charDelemeter[2]);
+                   codeStruct[i].execute[g].run = Convert.ToChar(actionParts[0]);
+                   codeStruct[i].execute[g].operation = Convert.ToInt32(actionParts[1]);
                }
            }
        }

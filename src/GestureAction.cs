@@ -105,7 +105,6 @@ namespace mid
        }
        public Process getCurrentProcess()
        {
-           int m_midPorcessId = Process.GetCurrentProcess().Id;
            return Process.GetCurrentProcess();
        }
 

@@ -133,12 +133,12 @@ namespace mid
                case 'X':
                case 'x':
                    if (isMainUI(focusedWindow)) break;
-                   IntPtr hWnd = GlobalUtil.getMainWindowHandle(focusedWindow);
-                   if (hWnd == IntPtr.Zero) break;
+                   IntPtr topLevelWindow = GlobalUtil.getMainWindowHandle(focusedWindow);
+                   if (topLevelWindow == IntPtr.Zero) break;
                    // The close request goes to the top-level window found for the foreground
                    // handle, not to a child control, and is posted so the call does not wait for
                    // the target.
-                   DllImporter.PostMessage((int)hWnd, DllImporter.WM_CLOSE, 0, 0);
+                   DllImporter.PostMessage((int)topLevelWindow, DllImporter.WM_CLOSE, 0, 0);
                    break;
                case '↙':
                    // Window actions skip this program's own windows and the button window so a
